@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class AudioDummy : MonoBehaviour {
+
+    public void PlaySound(string soundName)
+    {
+        SingletonScriptableObject<AudioManager>.Instance.Play(soundName);
+    }
+
+}

@@ -1,0 +1,15 @@
+#region
+
+using GoogleMobileAds.Android.Mediation.UnityAds;
+#endregion
+
+namespace GoogleMobileAds.Mediation
+{
+    public class UnityAdsClientFactory
+    {
+        public static Common.Mediation.UnityAds.IUnityAdsClient UnityAdsInstance()
+        {
+            return UnityAdsClient.Instance;
+        }
+    }
+}
