@@ -174,6 +174,8 @@ public class AchievementManager : SingletonScriptableObject<AchievementManager>
 	}
 	public override void Start ()
 	{
+		DataManager.onLoadUserData += LoadData;
+		DataManager.onSaveUserData += SaveData;
 	}
 
 	private void SaveData ()

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using VelbetixServer;
+using static VelbetixServer;
 using UnityEngine;
 
 [CreateAssetMenu(fileName = "DataManager", menuName = "ScriptableObjects/Managers/DataManager")]

@@ -3,8 +3,8 @@ using UnityEngine.Purchasing;
 using UnityEngine.Purchasing.Security;
 using System;
 using System.Collections;
-using VelbetixServer;
-using VelbetixServer.Economy.Purchase;
+using static VelbetixServer;
+using static VelbetixServer.Economy.Purchase;
 
 [CreateAssetMenu(fileName = "IAPManger", menuName = "ScriptableObjects/Managers/IAPManager")]
 public class IAPManager : SingletonScriptableObject<IAPManager>, IStoreListener
@@ -132,11 +132,11 @@ public class IAPManager : SingletonScriptableObject<IAPManager>, IStoreListener
         GooglePurchase purchase = GooglePurchase.FromJson(e.purchasedProduct.receipt);
 
         Client.ValidateGooglePlayReceipt(
-            isoCurrencyCode: e.purchasedProduct.metadata.isoCurrencyCode,
-            purchasePrice: (uint)(e.purchasedProduct.metadata.localizedPrice * 100),
-            jsonData: purchase.PayloadData.json,
+            currencyCode: e.purchasedProduct.metadata.isoCurrencyCode,
+            price: (uint)(e.purchasedProduct.metadata.localizedPrice * 100),
+            receiptJson: purchase.PayloadData.json,
             signature: purchase.PayloadData.signature,
-            successCallback: () =>
+            succesResult: () =>
             {
                 // This product doesn't consume on receipt,
                 // so fulfill the purchase by paying out based on catalog item definition.

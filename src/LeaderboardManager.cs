@@ -7,7 +7,7 @@
  * Results reach callers through callbacks only after the backend calls succeed, and any failure
  * calls the error callback.
  */
-using VelbetixServer;
+using static VelbetixServer;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Internals.Log;
 using UnityEngine;
 
 public class RemoveAdsUI : MonoBehaviour

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using VelbetixServer;
+using static VelbetixServer;
 using Random = UnityEngine.Random;
 
 [CreateAssetMenu(fileName = "ServerManager", menuName = "ScriptableObjects/Managers/ServerManager")]

@@ -522,7 +522,7 @@ public class VelbetixServerGUI : MonoBehaviour
 				this.displayName = GUILayout.TextField (this.displayName, GUILayout.Width(115.0f));
 				if (GUILayout.Button (new GUIContent("Update", "VelbetixServer.User.Client.UpdateDisplayName(username)"), GUILayout.Width(60.0f)))
 				{
-					VelbetixServer.User.Client.UpdateDisplayName(this.displayName);
+					VelbetixServer.User.Client.UpdateDisplayName(this.displayName, () => { });
 				}
 			}
 			GUILayout.EndHorizontal();
