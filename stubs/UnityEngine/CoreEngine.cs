@@ -150,6 +150,7 @@ namespace UnityEngine
         {
             WaitForSeconds => Time.time + Eps >= co.until,
             Coroutine c => c.done,
+            CustomYieldInstruction y => !y.keepWaiting,
             _ => true
         };
 
@@ -170,7 +171,7 @@ namespace UnityEngine
                     continue;
                 }
                 var y = top.Current;
-                if (y is IEnumerator inner) { co.stack.Push(inner); continue; }
+                if (y is IEnumerator inner && y is not CustomYieldInstruction) { co.stack.Push(inner); continue; }
                 co.wait = y;
                 if (y is WaitForSeconds w) co.until = Time.time + w.seconds;
                 return;
