@@ -385,6 +385,7 @@ public class GameManager : MonoBehaviour
             if (normalAds >= adsNeededToShowOurs && ads.Length > 0)
             {
                 normalAds = 0;
+                adSelected = null;
                 if (ads.Length > 1)
                 {
                     AdInterstitial[] tempAds = Array.FindAll(ads,
