@@ -226,6 +226,13 @@ static class Commands
         {
             Console.WriteLine("[Show] panel " + ResourceManager.Instance.GetCurrentPanel());
         }
+        var mixer = AudioManager.Instance?.mixer;
+        var volumes = mixer == null ? new string[0] : mixer.FindMatchingGroups("")
+            .Select(m => mixer.GetFloat(m.name, out float v) ? m.name + " " + F(v) : null).Where(v => v != null).ToArray();
+        if (volumes.Length > 0)
+        {
+            Console.WriteLine("  Mixer: " + string.Join(", ", volumes));
+        }
         foreach (var (g, path) in Active())
         {
             foreach (Component c in g.GetComponents<Component>())
