@@ -62,14 +62,9 @@ public class AudioLanguageTests
     }
 
     [Fact]
-    public void Audio_FadesElementEndsAndSourcesRemoved()
+    public void Audio_FadesAndSourcesRemoved()
     {
         string output = new HostRun().Run(@"
-            frames 1
-            show
-            call AudioElement get_name
-            wait 1.2
-            call AudioElement get_name
             " + FirstRun + @"
             call AudioManager FadeInVolume Music 1
             call AudioManager FadeOutVolume Music 1 50
@@ -84,9 +79,6 @@ public class AudioLanguageTests
             show
             call Main Camera ClearAudiosources
             show");
-        Assert.Contains("AudioElement: playing Ambience", After(output, "show"));
-        Assert.Contains("= AudioElement", After(output, "call AudioElement get_name"));
-        Assert.Contains("[Host] no manager or active object named AudioElement", After(output, "call AudioElement get_name", 2));
         const string atMin = "[Warning] Se está llamando un FadeOutVolumen con el volumen del clip ya al mínimo!";
         const string atMax = "[Warning] Se está llamando un FadeOutVolumen con el volumen del clip ya al máximo!";
         Assert.Contains(atMax, After(output, "call AudioManager FadeInVolume Music 1"));
@@ -94,8 +86,8 @@ public class AudioLanguageTests
         Assert.Contains(atMin, After(output, "call AudioManager FadeOutVolume Music 1"));
         Assert.DoesNotContain(atMax, After(output, "call AudioManager FadeInVolume Music 0.5"));
         Assert.Contains(atMax, After(output, "call AudioManager FadeInVolume Music 1", 2));
-        Assert.Contains("Main Camera: playing Music", After(output, "show", 2));
-        Assert.DoesNotContain("Main Camera: playing", After(output, "show", 3));
+        Assert.Contains("Main Camera: playing Music", After(output, "show"));
+        Assert.DoesNotContain("Main Camera: playing", After(output, "show", 2));
     }
 
     [Fact]

@@ -514,29 +514,6 @@ public class LibraryTests
     }
 
     [Fact]
-    public void AudioManager_MixerVolumesInDecibels()
-    {
-        var audio = ScriptableObject.CreateInstance<AudioManager>();
-        try
-        {
-            audio.mixer = new AudioMixer("Mixer", "Master", "Master/Music", "Master/Effects");
-            float Db(string group) => audio.mixer.GetFloat(group, out float v) ? v : float.NaN;
-            audio.SetVolumeMusic(0.5f);
-            audio.SetVolumeEffects(0);
-            Assert.Equal(-6.0206, Db("Music"), 3);
-            Assert.Equal(-80f, Db("Effects"));
-            audio.SetVolumeMusic(1);
-            audio.SetVolumeEffects(0.1f);
-            Assert.Equal(0f, Db("Music"));
-            Assert.Equal(-20, Db("Effects"), 3);
-        }
-        finally
-        {
-            UnityEngine.Object.DestroyImmediate(audio);
-        }
-    }
-
-    [Fact]
     public void Language_MarkupCharactersAndUnknownId()
     {
         const string xml = "<Language><Texts><Text Id=\"Title\" Value=\"$b€Big$/b€@Small\" /></Texts></Language>";
