@@ -18,15 +18,14 @@ namespace GoogleMobileAds.Api
             }
         }
 
-        internal static bool Load(object sender, EventHandler<EventArgs> loaded, EventHandler<AdFailedToLoadEventArgs> failed)
+        internal static void Load(object sender, EventHandler<EventArgs> loaded, EventHandler<AdFailedToLoadEventArgs> failed)
         {
             if (NoFill)
             {
                 Raise(failed, sender, new AdFailedToLoadEventArgs());
-                return false;
+                return;
             }
             Raise(loaded, sender, EventArgs.Empty);
-            return true;
         }
     }
 
