@@ -28,8 +28,8 @@ public class AnimalsManager : SingletonScriptableObject<AnimalsManager>
 
     public Animal GetRandomAnimalFiltered()
     {
-        Animal animalToExclude1 = GetAnimal(rightAnimalInfo.animalType);
-        Animal animalToExclude2 = GetAnimal(leftAnimalInfo.animalType);
+        Animal animalToExclude1 = rightAnimalInfo != null ? GetAnimal(rightAnimalInfo.animalType) : null;
+        Animal animalToExclude2 = leftAnimalInfo != null ? GetAnimal(leftAnimalInfo.animalType) : null;
 
         Animal randomAn = animals.Where((v, i) => (i != System.Array.IndexOf(animals, animalToExclude1)) && (i != System.Array.IndexOf(animals, animalToExclude2))).ToList()[UnityEngine.Random.Range(0, animals.Length - 2)];
         return randomAn;

@@ -179,13 +179,13 @@ public class ResourceManager : SingletonScriptableObject<ResourceManager>
         else
         {
             ObjectInfo loadObject = System.Array.Find(panelPrefabs, sc => sc.obj.name.Equals(name, System.StringComparison.CurrentCultureIgnoreCase));
-            GameObject loadPanel = loadObject.obj;
-            bool dontDestroyPanel = loadObject.dontDestroy;
+            GameObject loadPanel = loadObject?.obj;
             if (loadPanel == null)
             {
                 Debug.LogError("Error: El panel cargado no existe (" + name + ")");
                 return;
             }
+            bool dontDestroyPanel = loadObject.dontDestroy;
 
             // Names containing "UI" go under the UI canvas parent, and all others go under the
             // game parent.
@@ -286,7 +286,7 @@ public class ResourceManager : SingletonScriptableObject<ResourceManager>
             menu = null;
         }
 
-        GameObject loadMenu = System.Array.Find(menuPrefabs, sc => sc.obj.name.Equals(name, System.StringComparison.CurrentCultureIgnoreCase)).obj;
+        GameObject loadMenu = System.Array.Find(menuPrefabs, sc => sc.obj.name.Equals(name, System.StringComparison.CurrentCultureIgnoreCase))?.obj;
         if (loadMenu == null)
         {
             Debug.LogError("Error: El menu cargado no existe (" + name + ")");

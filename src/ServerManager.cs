@@ -177,7 +177,11 @@ public class ServerManager : SingletonScriptableObject<ServerManager>
     
     public void SaveNameToServer(System.Action resultCallback = null, System.Action errorCallback = null)
     {
-        if (!Login.isLogged) return;
+        if (!Login.isLogged)
+        {
+            if (errorCallback != null) errorCallback();
+            return;
+        }
 
         User.Client.UpdateDisplayName(nickName, () =>
         { 

@@ -329,7 +329,7 @@ public class ShopManager : SingletonScriptableObject<ShopManager>
         VelbetixServer.Economy.Purchase.Client.RedeemCoupon(_catalogName, code,
             result =>
             {
-                GetRewardsFromItems(result);
+                DetectInventoryItems();
                 redeemingCode = false;
             },
             () => redeemingCode = false);

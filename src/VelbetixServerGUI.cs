@@ -467,7 +467,7 @@ public class VelbetixServerGUI : MonoBehaviour
 		{
 			VelbetixServer.Data.Client.GetUserData<Coins>(delegate(Coins result) 
 			                  {
-				this.coins = result;
+				this.coins = result ?? this.coins;
 			});
 		}
 		

@@ -130,6 +130,16 @@ public class GameFlowTests
     }
 
     [Fact]
+    public void Nickname_NotLoggedInShowsErrorAndReenablesButton()
+    {
+        var host = new HostRun();
+        host.Run("call ServerManager AcceptPrivacyPolicy\nframes 30");
+        var s = Shows(host.Run("frames 30\ncall ServerManager NameChanged Zelda\ncall NamePanelUI SaveNameToServer\nshow", "--offline"));
+        Assert.Contains("NameError: \"Something went wrong. Try again.\"", s[0]);
+        Assert.DoesNotContain("SaveButton: disabled", s[0]);
+    }
+
+    [Fact]
     public void J4_MainMenu()
     {
         var s = Shows(new HostRun().Run(Menu + "show\ncall MainMenuPanelUI ShowOptionsPanel true\nshow\ncall MainMenuPanelUI ShowOptionsPanel false\n"
@@ -215,7 +225,7 @@ public class GameFlowTests
         // The bar shows the spawn period: 20 frames after a spawn it is at 1 - 20/51 with 1.7 s, at 1 - 20/48 once three animals exploded.
         Assert.Contains("TimeBar: fill 0.608", s[2]);
         Assert.Contains("TimeBar: fill 0.583", s[3]);
-        Assert.Contains("TutorialMessage: \"Swipe up or down to throw away food nobody wants\"", s[4]);
+        Assert.Contains("TutorialMessage: \"Swipe up to throw away food nobody wants\"", s[4]);
         Assert.Contains("TutorialMessage", s[5]);
         Assert.DoesNotContain("TutorialMessage", s[6]);
         Assert.Contains("Score: \"44\"", s[6]);

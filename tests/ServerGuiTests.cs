@@ -208,4 +208,22 @@ public class ServerGuiTests
         Assert.Contains("[Error] Error: /Client/PurchaseItem: InsufficientFunds: 0 GM, 400 needed", passes[5]);
         Assert.Contains("[Error] Error: /Client/PurchaseItem: InvalidVirtualCurrency: RM", passes[5]);
     }
+
+    [Fact]
+    public void ServerGui_NewPlayerWithoutUserDataKeepsDrawing()
+    {
+        string output = Gui(new HostRun(), "devN", @"
+            gui click Login
+            gui click Anonymous
+            gui click Back
+            gui click Player Data
+            gui click Get User Data
+            gui type 18 7
+            gui click Set User Data
+            gui click Get User Data
+            gui");
+        Assert.Contains("[Log] No Coins key", output);
+        Assert.Contains("[Log] Successfully updated user data", output);
+        Assert.Contains("Label: Gems:\nTextField: 7\nLabel: Gold:\nTextField: 0\nLabel: Token:\nTextField: 0\nButton: Set User Data", output);
+    }
 }

@@ -74,6 +74,15 @@ public class ServicesTests
     }
 
     [Fact]
+    public void Ads_AfterANoFillLongerThanARetry_LoadAgain()
+    {
+        var o = new HostRun().Run("set AdsStandIn.NoFill true\nwait 3\nset AdsStandIn.NoFill false\nwait 5\n"
+            + "call GoogleAdsManager IsInterstitalLoaded\ncall GoogleAdsManager IsRewardBasedVideoLoaded");
+        Assert.Contains("= True", Part(o, "call GoogleAdsManager IsInterstitalLoaded"));
+        Assert.Contains("= True", Part(o, "call GoogleAdsManager IsRewardBasedVideoLoaded"));
+    }
+
+    [Fact]
     public void J10_Interstitials()
     {
         var o = new HostRun().Run(Start() + Repeat(Again, 2) + "frames 2\nshow\ncall GoogleAdsManager GetBannerHeight\ncall OurAdPanel ShowStore\n"
@@ -204,6 +213,18 @@ public class ServicesTests
     }
 
     [Fact]
+    public void TitleData_NoPlagiarismStartsWithTwoDifferentRandomAnimals()
+    {
+        var h = new HostRun();
+        TitleData(h, "{\"doWePlagiarize\":false}");
+        var o = h.Run(Start(false) + "call MainMenuPanelUI StartGame\nwait 1.5\nshow");
+        var heads = Regex.Matches(Part(o, "show"), @"Animal(Left|Right)/Animal\(Clone\)/Head: sprite (\w+)").Select(m => m.Groups[2].Value).ToList();
+        Assert.Equal(2, heads.Count);
+        Assert.NotEqual(heads[0], heads[1]);
+        Assert.DoesNotContain("NullReferenceException", o);
+    }
+
+    [Fact]
     public void J14_ShopLoading()
     {
         var h = new HostRun();
@@ -256,6 +277,16 @@ public class ServicesTests
         Assert.Contains("= True", Part(o, "call ShopManager get_removeAds"));
         Assert.Contains("= 0", Part(o, "call GoogleAdsManager GetBannerHeight"));
         Assert.DoesNotContain("RemoveAdsButton", Part(o, "show"));
+    }
+
+    [Fact]
+    public void Coupon_ForAnotherItemKeepsAdsRemoved()
+    {
+        var h = new HostRun();
+        var o = h.Run(Start(false) + "call ShopManager RedeemCode NOADS-4F7K2Q\ncall ShopManager RedeemCode GIFT-8R3M5T\ncall ShopManager get_removeAds\nshow");
+        Assert.Contains("= True", Part(o, "call ShopManager get_removeAds"));
+        Assert.DoesNotContain("RemoveAdsButton", Part(o, "show"));
+        Assert.Contains("gift_box", File.ReadAllText(h.Server));
     }
 
     [Fact]
@@ -345,5 +376,16 @@ public class ServicesTests
         Assert.Contains("OptionsTitle", Part(o, "show"));
         Assert.Contains("ExitText", Part(o, "show", 2));
         Assert.DoesNotContain("ExitText", Part(o, "show", 3));
+    }
+
+    [Fact]
+    public void Panels_UnknownNamesLogTheirErrors()
+    {
+        var o = new HostRun().Run(Start(false) + "call ResourceManager ManagePanel NoSuchPanel\ncall ResourceManager LoadMenu NoSuchMenu\n"
+            + "call ResourceManager ManagePanel MainMenuPanelUI\nshow");
+        Assert.Contains("[Error] Error: El panel cargado no existe (NoSuchPanel)", o);
+        Assert.Contains("[Error] Error: El menu cargado no existe (NoSuchMenu)", o);
+        Assert.DoesNotContain("NullReferenceException", o);
+        Assert.Contains("[Show] panel MainMenuPanelUI", Part(o, "show"));
     }
 }

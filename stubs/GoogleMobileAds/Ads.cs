@@ -1,4 +1,4 @@
-// Stand-in for Google Mobile Ads: ads load at once (or fail when AdsStandIn.NoFill) and Show raises a real ad's events.
+// Stand-in for Google Mobile Ads: ads load on the next frame (or fail when AdsStandIn.NoFill was set at the request) and Show raises a real ad's events.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -18,14 +18,20 @@ namespace GoogleMobileAds.Api
             }
         }
 
-        internal static void Load(object sender, EventHandler<EventArgs> loaded, EventHandler<AdFailedToLoadEventArgs> failed)
+        // As the SDK does, the result of a request arrives on a later frame.
+        internal static void Load(object sender, Action<bool> done, EventHandler<EventArgs> loaded, EventHandler<AdFailedToLoadEventArgs> failed)
         {
-            if (NoFill)
+            bool fill = !NoFill;
+            Engine.nextFrame.Add(() =>
             {
+                done(fill);
+                if (fill)
+                {
+                    Raise(loaded, sender, EventArgs.Empty);
+                    return;
+                }
                 Raise(failed, sender, new AdFailedToLoadEventArgs());
-                return;
-            }
-            Raise(loaded, sender, EventArgs.Empty);
+            });
         }
     }
 
@@ -76,8 +82,7 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            loaded = !AdsStandIn.NoFill;
-            AdsStandIn.Load(this, OnAdLoaded, OnAdFailedToLoad);
+            AdsStandIn.Load(this, fill => loaded = fill, OnAdLoaded, OnAdFailedToLoad);
         }
 
         public void Show() => hidden = false;
@@ -94,8 +99,7 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            loaded = !AdsStandIn.NoFill;
-            AdsStandIn.Load(this, OnAdLoaded, OnAdFailedToLoad);
+            AdsStandIn.Load(this, fill => loaded = fill, OnAdLoaded, OnAdFailedToLoad);
         }
 
         public bool IsLoaded() => loaded;
@@ -125,8 +129,7 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
-            loaded = !AdsStandIn.NoFill;
-            AdsStandIn.Load(this, OnAdLoaded, OnAdFailedToLoad);
+            AdsStandIn.Load(this, fill => loaded = fill, OnAdLoaded, OnAdFailedToLoad);
         }
 
         public bool IsLoaded() => loaded;

@@ -199,7 +199,7 @@ namespace PlayFab
         public static void GetPlayerStatistics(GetPlayerStatisticsRequest r, Action<GetPlayerStatisticsResult> ok, Action<PlayFabError> fail) =>
             Call(ok, fail, me => new GetPlayerStatisticsResult
             {
-                Statistics = me.Statistics.Where(s => s.Version == Definition(s.Name).Version && (r.StatisticNames == null || r.StatisticNames.Contains(s.Name)))
+                Statistics = me.Statistics.Where(s => s.Version == Definition(s.Name).Version && (r.StatisticNames == null || r.StatisticNames.Count == 0 || r.StatisticNames.Contains(s.Name)))
                     .Select(s => new StatisticValue { StatisticName = s.Name, Value = s.Value, Version = s.Version }).ToList()
             });
 

@@ -17,6 +17,7 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Pending> invokes = new List<Pending>();
         internal static readonly List<(Object obj, float due)> doomed = new List<(Object, float)>();
+        internal static readonly List<Action> nextFrame = new List<Action>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static readonly Assembly stubs = typeof(Engine).Assembly;
         static double scaled;
@@ -51,6 +52,9 @@ namespace UnityEngine
             scaled += (double)FrameTime * Time.timeScale;
             Time.time = (float)scaled;
             Time.unscaledTime = Time.realtimeSinceStartup = (float)(Time.frameCount * (double)FrameTime);
+            var due = nextFrame.ToArray();
+            nextFrame.Clear();
+            foreach (var a in due) a();
             for (int i = 0; i < behaviours.Count; i++)
             {
                 var b = behaviours[i];
