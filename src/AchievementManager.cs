@@ -2,8 +2,8 @@
  * Keeps progress counters for each category in static fields and copies them into every unclaimed
  * achievement of that category. It raises events when an achievement reaches its target or is
  * claimed. LoadOnlyAchievements must run first to group the serialized achievements by type; until
- * then CheckAchievement finds no type key and does nothing. LoadData restores the counters through
- * DataManager, sets isLoaded and then restores the completed flags, and SaveData writes nothing
+ * then CheckAchievement finds no type key and does nothing. LoadData restores the completed flags
+ * and then the counters through DataManager and sets isLoaded, and SaveData writes nothing
  * before isLoaded is set, so the zeroed values set by Awake never replace stored progress.
  * Completed ids are array indexes, because ResetData renumbers each achievement to its position.
  */
@@ -222,8 +222,14 @@ public class AchievementManager : SingletonScriptableObject<AchievementManager>
 	{
 		DataManager.LoadUserData<UserData> ((result) =>
 		{
-			// Each assignment stores the loaded counter and passes the same value on. Achievements
-			// of that type take up the restored progress and may raise
+			// Each saved id is used directly as an array index: an id of 3 marks achievements[3].
+			foreach (int ch in result.idsCompleted)
+			{
+				achievements [ch].completed = true;
+			}
+
+			// Each assignment stores the loaded counter and passes the same value on. Unclaimed
+			// achievements of that type take up the restored progress and may raise
 			// onAchievementCanBeCompleted.
 			CheckAchievement (abilitiesLevelUp = result.abilitiesLevelUp, AchievementType.ABILITY_LVL);
 
@@ -254,13 +260,8 @@ public class AchievementManager : SingletonScriptableObject<AchievementManager>
 			stonesSpended = result.stonesSpended;
 			potionsForRanking = result.potionsForRanking;
 
-			// Set before the completed flags are restored, so SaveData writes from here on.
+			// SaveData writes from here on.
 			isLoaded = true;
-			// Each saved id is used directly as an array index: an id of 3 marks achievements[3].
-			foreach (int ch in result.idsCompleted)
-			{
-				achievements [ch].completed = true;
-			}
 		});
 	}
 
@@ -381,11 +382,11 @@ public class AchievementManager : SingletonScriptableObject<AchievementManager>
 
 	public bool IsAchivementToBeCompleted ()
 	{
-		// Tests only canBeCompleted, so any grouped achievement whose currentValue has reached
-		// maxValue counts; an empty dictionary gives false.
+		// Any grouped, unclaimed achievement whose currentValue has reached maxValue counts; an
+		// empty dictionary gives false.
 		foreach (var key in achievementsDictionary.Keys)
 		{
-			if (achievementsDictionary [key].Exists ((a) => { return a.canBeCompleted; }))
+			if (achievementsDictionary [key].Exists ((a) => { return a.canBeCompleted && !a.completed; }))
 			{
 				return true;
 			}

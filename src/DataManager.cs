@@ -228,7 +228,8 @@ public class DataManager : SingletonScriptableObject<DataManager>
             }
             else
             {
-                resultCallback(new T());
+                // Nothing loaded at all means the request failed, so the stored copy stands in.
+                resultCallback(titleDatasLoaded.Count == 0 ? LoadPlayerPrefsData<T>() : new T());
             }
 
 

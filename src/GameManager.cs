@@ -170,9 +170,10 @@ public class GameManager : MonoBehaviour
                 {
                     for (int i = 0; i < data.tutoData.Length; i++)
                     {
-                        Array.Find(tutorialsInfo,
-                            tuto => { return tuto.id.Equals(data.tutoData[i].tutoId); }).tutoCompleted =
-                            data.tutoData[i].completed;
+                        GameUI.TutorialStepInfo tutoInfo = Array.Find(tutorialsInfo,
+                            tuto => { return tuto.id.Equals(data.tutoData[i].tutoId); });
+                        if (tutoInfo != null)
+                            tutoInfo.tutoCompleted = data.tutoData[i].completed;
                     }
                 }
 
@@ -288,6 +289,7 @@ public class GameManager : MonoBehaviour
         currentScore = 0;
         health = 0;
         foodWithoutPowerUp = 0;
+        explodedAnimals = 0;
         dontSpawn = false;
         currentPeriod = initialPeriod;
         InvokeRepeating("SpawnFood", 0, initialPeriod);
@@ -330,6 +332,7 @@ public class GameManager : MonoBehaviour
         Time.timeScale = 1;
         currentScore = 0;
         foodWithoutPowerUp = 0;
+        explodedAnimals = 0;
         dontSpawn = false;
         SetInitialAnimals();
         currentPeriod = initialPeriod;
@@ -403,6 +406,7 @@ public class GameManager : MonoBehaviour
 
                 if (adSelected != null)
                 {
+                    adLastSelection = adSelected.id;
                     ResourceManager.Instance.ShowOurAd();
                 }
                 else

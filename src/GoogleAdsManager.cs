@@ -78,7 +78,9 @@ public class GoogleAdsManager : SingletonScriptableObject<GoogleAdsManager>
 	{
 		string adUnitId = "YOUR_INTERSTITIAL_AD_UNIT_ID";
 		// A new InterstitialAd is built on every request, so the handlers are attached to each new
-		// object.
+		// object; the previous one is destroyed first.
+		if (interstitial != null)
+			interstitial.Destroy ();
 		interstitial = new InterstitialAd (adUnitId);
 		interstitial.OnAdLoaded += InterstitialHandleOnAdLoaded;
 		interstitial.OnAdFailedToLoad += InterstitialHandleOnAdFailedToLoad;
@@ -137,6 +139,8 @@ public class GoogleAdsManager : SingletonScriptableObject<GoogleAdsManager>
 	private void RequestBanner ()
 	{
 		string adUnitId = "YOUR_BANNER_AD_UNIT_ID";
+		if (bannerView != null)
+			bannerView.Destroy ();
 		bannerView = new BannerView (adUnitId, AdSize.SmartBanner, AdPosition.Bottom);
 		bannerView.OnAdLoaded += HandleOnAdLoaded;
 		bannerView.OnAdFailedToLoad += HangleOnAdFailToLoad;

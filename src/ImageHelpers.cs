@@ -39,8 +39,9 @@ public static class ImageHelpers{
              // resulting alpha
              var alpha = (aA + aB * bot.a);
              // This is the standard "over" blend applied per pixel. For example, red at alpha 0.5
-             // over opaque blue gives alpha 0.5 + 0.5*1 = 1 and color (0.5, 0, 0.5).
-             var color = (top * aA + bot * bot.a * aB) / alpha;
+             // over opaque blue gives alpha 0.5 + 0.5*1 = 1 and color (0.5, 0, 0.5). A pixel
+             // transparent in both stays transparent.
+             var color = alpha > 0f ? (top * aA + bot * bot.a * aB) / alpha : top;
              color.a = alpha;
              resultPixels[i] = color;
          }

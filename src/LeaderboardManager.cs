@@ -2,8 +2,9 @@
  * Fetches ranking pages from the game backend and keeps the last result of each kind in memory, so
  * repeat requests inside the refresh window are answered without a network call. Start subscribes
  * to the title-data event and opens both windows immediately. The loaded title data supplies the
- * window length and the statistic version used when posting scores. Top-of-board requests share
- * one window and cache, while around-player and single-player requests share a second pair.
+ * window length and the statistic version used when posting scores. Top-of-board requests have
+ * one window and cache, while around-player and single-player requests share a second window and
+ * keep a cache each.
  * Results reach callers through callbacks only after the backend calls succeed, and any failure
  * calls the error callback.
  */
@@ -54,6 +55,7 @@ public class LeaderboardManager : SingletonScriptableObject<LeaderboardManager>
     /// says.
     /// </summary>
     private Dictionary<string, UserInfo[]> userLeaderboard = new Dictionary<string, UserInfo[]>();
+    private Dictionary<string, UserInfo[]> playerLeaderboard = new Dictionary<string, UserInfo[]>();
     private Dictionary<string, UserInfo[]> leaderboards = new Dictionary<string, UserInfo[]>();
 
     public override void Start()
@@ -181,14 +183,14 @@ public class LeaderboardManager : SingletonScriptableObject<LeaderboardManager>
 
     /// <summary>
     /// Fetches one row around the player without an account lookup and marks it as the current
-    /// user. It shares the around-player window and cache, so its result and
-    /// GetLeaderboardAroundPlayerInfo's replace each other.
+    /// user. It shares the around-player window but keeps its own cache, so its single row and
+    /// GetLeaderboardAroundPlayerInfo's rows never stand in for each other.
     /// </summary>
     public void GetLeaderboardPlayer(string name, Action<UserInfo[]> resultCallback, Action errorCallback)
     {
-        if (!CanCheckAroundLeaderboard() && userLeaderboard.ContainsKey(name))
+        if (!CanCheckAroundLeaderboard() && playerLeaderboard.ContainsKey(name))
         {
-            resultCallback(userLeaderboard[name]);
+            resultCallback(playerLeaderboard[name]);
             return;
         }
         if (!Login.isLogged)
@@ -202,7 +204,7 @@ public class LeaderboardManager : SingletonScriptableObject<LeaderboardManager>
             {
                 List<UserInfo> userInfo = new List<UserInfo>();
 
-                userLeaderboard.Clear();
+                playerLeaderboard.Clear();
 
                 foreach (var item in x)
                 {
@@ -214,7 +216,7 @@ public class LeaderboardManager : SingletonScriptableObject<LeaderboardManager>
                         isCurrentUser = true
                     });
                 }
-                userLeaderboard.Add(name, userInfo.ToArray());
+                playerLeaderboard.Add(name, userInfo.ToArray());
                 resultCallback(userInfo.ToArray());
             },
             () =>

@@ -70,6 +70,9 @@ public class MobileDebug : MonoBehaviour
 
     public static void ClearConsole()
     {
+        if (!canCreate)
+            return;
+
         for (int i = 0; i < m_debugContent.childCount; i++)
         {
             Destroy(m_debugContent.GetChild(i).gameObject);

@@ -143,15 +143,16 @@ public class NumberFormat {
             {
                 switch (numberArray[nA])
                 {
-                    case 'D': { exp = 36; break; }
+                    case 'D': { exp = 39; break; }
+                    case 'U': { exp = 36; break; }
                     case 'd': { exp = 33; break; }
-                    case 'N': { exp = 30; break; }
-                    case 'O': { exp = 27; break; }
-                    case 'S': { exp = 24; break; }
-                    case 's': { exp = 21; break; }
-                    case 'Q': { exp = 18; break; }
-                    case 'q': { exp = 15; break; }
-                    case 'T': { exp = 12; break; }
+                    case 'N': { exp = (exp == 33 ? 30 : 0) + 30; break; }
+                    case 'O': { exp = (exp == 33 ? 30 : 0) + 27; break; }
+                    case 'S': { exp = (exp == 33 ? 30 : 0) + 24; break; }
+                    case 's': { exp = (exp == 33 ? 30 : 0) + 21; break; }
+                    case 'Q': { exp = (exp == 33 ? 30 : 0) + 18; break; }
+                    case 'q': { exp = (exp == 33 ? 30 : 0) + 15; break; }
+                    case 'T': { exp = (exp == 33 ? 30 : 0) + 12; break; }
                     case 'B': { exp = 9; break; }
                     case 'M': { exp = 6; break; }
                     case 'K': { exp = 3; break; }

@@ -166,11 +166,12 @@ public class ResourceManager : SingletonScriptableObject<ResourceManager>
         if (!canOpenAndClosePanels)
             return;
 
-        // A stored panel that is hidden is simply shown again; every other case creates a new
-        // instance.
+        // A stored panel that is hidden is simply shown again and becomes the current panel
+        // instance; every other case creates a new instance.
         if (panelsInfo.ContainsKey(name) && !panelsInfo[name].panelGO.activeSelf)
         {
             panelsInfo[name].SetInfosValue(true);
+            panel = panelsInfo[name].panelGO;
             currentPanel = name;
 
             if (onPanelChanged != null)
@@ -279,13 +280,6 @@ public class ResourceManager : SingletonScriptableObject<ResourceManager>
 
     public void LoadMenu(string name)
     {
-        if (menu != null)
-        {
-            // The old menu is removed a quarter second later, while the new one appears now.
-            Destroy(menu, 0.25f);
-            menu = null;
-        }
-
         GameObject loadMenu = System.Array.Find(menuPrefabs, sc => sc.obj.name.Equals(name, System.StringComparison.CurrentCultureIgnoreCase))?.obj;
         if (loadMenu == null)
         {
@@ -293,6 +287,13 @@ public class ResourceManager : SingletonScriptableObject<ResourceManager>
         }
         else
         {
+            if (menu != null)
+            {
+                // The old menu is removed a quarter second later, while the new one appears now.
+                Destroy(menu, 0.25f);
+                menu = null;
+            }
+
             menu = Instantiate(loadMenu, game, false) as GameObject;
 
             var canvas = menu.GetComponentInChildren<Canvas>();
@@ -309,7 +310,7 @@ public class ResourceManager : SingletonScriptableObject<ResourceManager>
 
     private void CheckShowCookiesAndBanner()
     {
-        // Starts from true and takes the menu entry's canTap; an existing panel's entry then
+        // Starts from true and takes the menu entry's canTap; a shown panel's entry then
         // overrides it, so an open panel decides.
         bool canTap = true;
 
@@ -320,7 +321,7 @@ public class ResourceManager : SingletonScriptableObject<ResourceManager>
                 canTap = menuInfo.canTap;
         }
 
-        if (panel != null)
+        if (panel != null && panel.activeSelf)
         {
             var panelInfo = System.Array.Find(panelPrefabs, sc => sc.obj.name.Equals(panel.name.Replace("(Clone)", string.Empty), System.StringComparison.CurrentCultureIgnoreCase));
             if (panelInfo != null)

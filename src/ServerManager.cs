@@ -15,6 +15,7 @@ public class ServerManager : SingletonScriptableObject<ServerManager>
         public bool t = true; // First time
         public bool r; // Is Rated?
         public int rt = 1; // Num of times the user showed rate preference.
+        public int[] sm = new int[0]; // Ids of the followed social medias.
     }
 
     #endregion
@@ -93,7 +94,8 @@ public class ServerManager : SingletonScriptableObject<ServerManager>
         {
             t = firstTime,
             r = isRated,
-            rt = numOfRateTimes
+            rt = numOfRateTimes,
+            sm = sms.ToArray()
         };
 
         DataManager.SaveUserData(data);
@@ -108,6 +110,10 @@ public class ServerManager : SingletonScriptableObject<ServerManager>
                 firstTime = result.t;
                 isRated = result.r;
                 numOfRateTimes = result.rt;
+                foreach (var sm in medias)
+                {
+                    if (result.sm != null && Array.IndexOf(result.sm, sm.id) >= 0) sm.followed = true;
+                }
             }
             
             isLoaded = true;
@@ -216,7 +222,7 @@ public class ServerManager : SingletonScriptableObject<ServerManager>
 
     public void ShareOnTwitter(string text, string tag)
     {
-        Application.OpenURL("http://twitter.com/home?status=@GameStudio " + text);
+        Application.OpenURL("http://twitter.com/home?status=@GameStudio " + Uri.EscapeDataString(text));
         
         if (onShare != null)
             onShare(tag);

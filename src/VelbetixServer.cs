@@ -294,7 +294,7 @@ public static class VelbetixServer
     {
         public static class Client
         {
-            public static void GetStatistics(string[] statisticsNames, Action<List<StatisticValue>> resultCallback)
+            public static void GetStatistics(string[] statisticsNames, Action<List<StatisticValue>> resultCallback, Action errorCallback = null)
             {
                 GetPlayerStatisticsRequest request = new GetPlayerStatisticsRequest();
                 request.StatisticNames = new List<string>(statisticsNames);
@@ -306,6 +306,7 @@ public static class VelbetixServer
                 }, (error) =>
                 {
                     Debug.Log(error.GenerateErrorReport());
+                    errorCallback?.Invoke();
                 });
             }
 
@@ -796,7 +797,8 @@ public static class VelbetixServer
             /// </summary>
             /// <typeparam name="T"></typeparam>
             /// <param name="resultCallback"></param>
-            public static void GetUserData<T>(Action<T> resultCallback)
+            /// <param name="errorCallback"></param>
+            public static void GetUserData<T>(Action<T> resultCallback, Action errorCallback = null)
             {
                 string key = typeof(T).ToString();
                 var request = new GetUserDataRequest();
@@ -820,6 +822,7 @@ public static class VelbetixServer
                 void OnError(PlayFabError error)
                 {
                     Debug.LogError($"Error: {error.GenerateErrorReport()}");
+                    errorCallback?.Invoke();
                 }
             }
 
@@ -913,7 +916,8 @@ public static class VelbetixServer
             /// Gets title data object from a custom data class
             /// </summary>
             /// <param name="resultCallback"></param>
-            public static void GetTitleData<T>(Action<T> resultCallback)
+            /// <param name="errorCallback"></param>
+            public static void GetTitleData<T>(Action<T> resultCallback, Action errorCallback = null)
             {
                 string key = typeof(T).ToString();
                 var request = new GetTitleDataRequest();
@@ -925,6 +929,7 @@ public static class VelbetixServer
                     if (result.Data == null || !result.Data.ContainsKey(key))
                     {
                         Debug.Log($"No {key} key");
+                        resultCallback(default);
                     }
                     else
                     {
@@ -936,6 +941,7 @@ public static class VelbetixServer
                 void OnError(PlayFabError error)
                 {
                     Debug.LogError($"Error titleData: {error.GenerateErrorReport()}");
+                    errorCallback?.Invoke();
                 }
             }
 
@@ -1611,7 +1617,7 @@ public static class VelbetixServer
                 /// <summary>
                 /// Get selecte users inventory
                 /// </summary>
-                public static void GetInventory(Action<List<ItemInstance>> resultCallback)
+                public static void GetInventory(Action<List<ItemInstance>> resultCallback, Action errorCallback = null)
                 {
                     GetUserInventoryRequest request = new GetUserInventoryRequest();
 
@@ -1626,6 +1632,7 @@ public static class VelbetixServer
                     void OnError(PlayFabError error)
                     {
                         Debug.LogError($"Error: {error.GenerateErrorReport()}");
+                        errorCallback?.Invoke();
                     }
                 }
 

@@ -434,7 +434,7 @@ public class VelbetixServerGUI : MonoBehaviour
 		{
 			VelbetixServer.Data.Client.GetTitleData<Coins>(delegate(Coins result) 
 			                  {
-				this.titleCoins = result;
+				this.titleCoins = result ?? this.titleCoins;
 			});
 		}
 		GUILayout.Space (10);
@@ -509,7 +509,7 @@ public class VelbetixServerGUI : MonoBehaviour
 			{
 				GUILayout.Label("Display Name: " + profileModel.DisplayName);
 				if(profileModel.LastLogin != null) { GUILayout.Label("Last Login: " + profileModel.LastLogin.Value.ToLongDateString()); }
-				if(profileModel.Locations != null && profileModel.Locations.Count > 0) { GUILayout.Label("Location: " + profileModel.Locations[0].ContinentCode.Value.ToString() + " " + profileModel.Locations[0].CountryCode.Value.ToString() + " " + profileModel.Locations[0].City); }
+				if(profileModel.Locations != null && profileModel.Locations.Count > 0) { GUILayout.Label("Location: " + profileModel.Locations[0].ContinentCode.ToString() + " " + profileModel.Locations[0].CountryCode.ToString() + " " + profileModel.Locations[0].City); }
 			}
 		}
 		GUILayout.EndVertical ();

@@ -141,9 +141,11 @@ public class AudioLanguageTests
             call AchievementManager LoadOnlyAchievements
             call AchievementManager CompleteAchievement 1
             call AchievementManager CompleteAchievement 0
+            call AchievementManager IsAchivementToBeCompleted
             pause");
         Assert.Contains("= True", After(first, "call AchievementManager CompleteAchievement 1"));
         Assert.Contains("= True", After(first, "call AchievementManager CompleteAchievement 0"));
+        Assert.Contains("= False", After(first, "call AchievementManager IsAchivementToBeCompleted"));
         Assert.Contains("\\\"potionsCreated\\\":5", File.ReadAllText(host.Prefs));
         Assert.Contains("\\\"idsCompleted\\\":[0,1]", File.ReadAllText(host.Prefs));
         string second = host.Run(@"

@@ -145,7 +145,7 @@ public class LibraryTests
         Dictionary<string, UserDataRecord> mine = null, theirs = null;
         Dictionary<string, string> publisher = null;
         Coins coins = null, title = null;
-        Sound missing = new Sound();
+        Sound missing = new Sound(), missingTitle = new Sound();
         string log = Fresh(() =>
         {
             string alice = LogIn("alice");
@@ -157,11 +157,13 @@ public class LibraryTests
             LogIn("bob");
             VelbetixServer.Data.Client.GetUserData(alice, new List<string> { "pet", "Coins" }, r => theirs = r);
             VelbetixServer.Data.Client.GetTitleData<Coins>(r => title = r);
+            VelbetixServer.Data.Client.GetTitleData<Sound>(r => missingTitle = r);
             VelbetixServer.PublishData.Client.GetPublishData(new[] { "SupportEmail" }, r => publisher = r);
         });
         Assert.Equal("7", mine.Single().Value.Value);
         Assert.Equal((3, 4), (coins.gems, coins.gold));
         Assert.Null(missing);
+        Assert.Null(missingTitle);
         Assert.Contains("[Log] No Sound key", log);
         Assert.Equal(new[] { "Coins", "pet" }, theirs.Keys.OrderBy(k => k));
         Assert.Equal("cat", theirs["pet"].Value);
@@ -194,6 +196,27 @@ public class LibraryTests
             Board.GetLeaderboard(Score, 0, 0, 5, note);
         });
         Assert.Equal(new[] { "1:3=20 2:1=10", "1:3=20", "0:2=30", "0:3=20 1:1=10", "0:3=20 1:1=10", "1:1=10", "0:3=5", "0:2=30 1:3=20 2:1=10" }, seen);
+    }
+
+    [Fact]
+    public void LeaderboardManager_AroundPlayerRowsAndThePlayerRowKeepTheirOwnCaches()
+    {
+        var board = ScriptableObject.CreateInstance<LeaderboardManager>();
+        var rows = new List<int>();
+        Action<LeaderboardManager.UserInfo[]> note = r => rows.Add(r.Length);
+        Fresh(() =>
+        {
+            LogIn("p1");
+            VelbetixServer.Statistics.Client.UpdateStatistic(Score, 0, 10);
+            LogIn("p2");
+            VelbetixServer.Statistics.Client.UpdateStatistic(Score, 0, 20);
+            typeof(LeaderboardManager).GetMethod("LoadTitleData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(board, null);
+            board.GetLeaderboardAroundPlayerInfo(Score, 50, note, null);
+            board.GetLeaderboardPlayer(Score, note, null);
+            board.GetLeaderboardAroundPlayerInfo(Score, 50, note, null);
+            board.GetLeaderboardPlayer(Score, note, null);
+        });
+        Assert.Equal(new[] { 2, 1, 2, 1 }, rows);
     }
 
     [Fact]
@@ -292,6 +315,7 @@ public class LibraryTests
             VelbetixServer.Login.Anonymous(ok, err);
             VelbetixServer.Login.Android(true, ok, err);
             VelbetixServer.Data.Client.GetTitlesData(r => results++, err);
+            VelbetixServer.Data.Client.GetTitleData<Coins>(r => results++, err);
             VelbetixServer.Data.Client.GetUserData(r => results++, err);
             Board.GetLeaderboard(Score, 5, r => results++, err);
             Board.GetLeaderboardAroundPlayer(Score, 5, r => results++, err);
@@ -303,7 +327,7 @@ public class LibraryTests
             PlayFabStandIn.Offline = false;
             Assert.True(VelbetixServer.Login.isLogged);
         });
-        Assert.Equal((11, 0), (errors, results));
+        Assert.Equal((12, 0), (errors, results));
         Assert.Contains("[Error] Login Error: /Client/LoginWithCustomID: ServiceUnavailable", log);
     }
 
@@ -326,6 +350,8 @@ public class LibraryTests
         Assert.Equal(2.5e9f, NumberFormat.DisadjustNumber("2.5 B"));
         Assert.Equal(7e6f, NumberFormat.DisadjustNumber("7M"));
         Assert.Equal(500f, NumberFormat.DisadjustNumber("500"));
+        Assert.InRange(NumberFormat.DisadjustNumber(NumberFormat.AdjustNumber(1.5e36)) / 1.5e36f, 0.9999f, 1.0001f);
+        Assert.Equal(new[] { float.PositiveInfinity, float.PositiveInfinity }, new[] { "2 D", "1 dT" }.Select(NumberFormat.DisadjustNumber));
         Assert.Equal(double.MaxValue, NumberFormat.Clamp(double.NaN));
         Assert.Equal(double.MaxValue, NumberFormat.Clamp(double.NegativeInfinity));
         Assert.Equal(-5.5, NumberFormat.Clamp(-5.5));

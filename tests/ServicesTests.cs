@@ -116,6 +116,18 @@ public class ServicesTests
         Assert.DoesNotContain("AdImage", Part(o, "show", 2));
     }
 
+    [Fact]
+    public void HouseAd_GoesIntoTheGamePanelShownAgainAfterAnotherPanelClosed()
+    {
+        var h = new HostRun();
+        TitleData(h, "{\"gamesWithoutAd\":1,\"adsNeededToShowOurs\":1}");
+        var o = h.Run(Start() + "call OurAdPanel Close\ncall GamePanelUI GoHome\ncall ResourceManager LoadMenu MainMenu\ncall ResourceManager ManagePanel MainMenuPanelUI\n"
+            + "key escape\nkey escape\n"
+            + "call ResourceManager ManagePanel MainMenuPanelUI\ncall MainMenuPanelUI StartGame\nwait 1.2\ncall GameManager GameOver\nframes 2\nshow");
+        Assert.DoesNotContain("NullReferenceException", o);
+        Assert.Contains("AdImage", Part(o, "show"));
+    }
+
     static void Players(HostRun h, params (string name, int score)[] players) => Seed(h, s =>
     {
         s["LastId"] = 100;
@@ -225,6 +237,19 @@ public class ServicesTests
     }
 
     [Fact]
+    public void TitleData_FailedLoadKeepsTheStoredCopy()
+    {
+        var h = new HostRun();
+        TitleData(h, "{\"initialPeriod\":3}");
+        h.Run(Start(false));
+        Seed(h, s => s["Title"]["TitleData"] = new JsonObject());
+        var o = h.Run(Start(false) + "call MainMenuPanelUI StartGame\nwait 1.5\nshow");
+        Assert.Contains("No keys", o);
+        float fill = float.Parse(Regex.Match(Part(o, "show"), @"TimeBar: fill ([\d.]+)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+        Assert.InRange(fill, 0.8f, 0.9f);
+    }
+
+    [Fact]
     public void J14_ShopLoading()
     {
         var h = new HostRun();
@@ -321,7 +346,7 @@ public class ServicesTests
         var o = h.Run(Start(false) + "call MainMenuPanelUI StartGame\nwait 3\nswipe right\nwait 1\ncall GameManager GameOver\ncall GamePanelUI ShareOnTwitter\n"
             + "call ServerManager SocialFollow 0\ncall ServerManager SocialFollow 0\ncall OptionsManager OpenURL https://www.example.com/studio\n"
             + "call ServerManager NotRateApp\ncall ServerManager NotRateApp\ncall ServerManager RateApp");
-        Assert.Contains("[OpenURL] http://twitter.com/home?status=@GameStudio I served 1 points of food! Can you beat me?", Part(o, "call GamePanelUI ShareOnTwitter"));
+        Assert.Contains("[OpenURL] http://twitter.com/home?status=@GameStudio I%20served%201%20points%20of%20food%21%20Can%20you%20beat%20me%3F\n", Part(o, "call GamePanelUI ShareOnTwitter"));
         Assert.Contains("[OpenURL] https://twitter.com/gamestudio", Part(o, "call ServerManager SocialFollow 0"));
         Assert.DoesNotContain("[OpenURL]", Part(o, "call ServerManager SocialFollow 0", 2));
         Assert.Contains("[OpenURL] https://www.example.com/studio", Part(o, "call OptionsManager OpenURL https://www.example.com/studio"));

@@ -87,6 +87,7 @@ namespace GoogleMobileAds.Api
 
         public void Show() => hidden = false;
         public void Hide() => hidden = true;
+        public void Destroy() => loaded = false;
     }
 
     public class InterstitialAd
@@ -103,6 +104,7 @@ namespace GoogleMobileAds.Api
         }
 
         public bool IsLoaded() => loaded;
+        public void Destroy() => loaded = false;
 
         public void Show()
         {
