@@ -141,18 +141,20 @@ public class NumberFormat {
             }
             else
             {
+                // A letter after 'd' names the range 1e30 above its own (dT is 1e42).
+                int afterD = exp == 33 ? 30 : 0;
                 switch (numberArray[nA])
                 {
                     case 'D': { exp = 39; break; }
                     case 'U': { exp = 36; break; }
                     case 'd': { exp = 33; break; }
-                    case 'N': { exp = (exp == 33 ? 30 : 0) + 30; break; }
-                    case 'O': { exp = (exp == 33 ? 30 : 0) + 27; break; }
-                    case 'S': { exp = (exp == 33 ? 30 : 0) + 24; break; }
-                    case 's': { exp = (exp == 33 ? 30 : 0) + 21; break; }
-                    case 'Q': { exp = (exp == 33 ? 30 : 0) + 18; break; }
-                    case 'q': { exp = (exp == 33 ? 30 : 0) + 15; break; }
-                    case 'T': { exp = (exp == 33 ? 30 : 0) + 12; break; }
+                    case 'N': { exp = afterD + 30; break; }
+                    case 'O': { exp = afterD + 27; break; }
+                    case 'S': { exp = afterD + 24; break; }
+                    case 's': { exp = afterD + 21; break; }
+                    case 'Q': { exp = afterD + 18; break; }
+                    case 'q': { exp = afterD + 15; break; }
+                    case 'T': { exp = afterD + 12; break; }
                     case 'B': { exp = 9; break; }
                     case 'M': { exp = 6; break; }
                     case 'K': { exp = 3; break; }

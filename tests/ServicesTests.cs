@@ -210,14 +210,17 @@ public class ServicesTests
         Assert.Contains("= 0.2", Part(o, "call OptionsManager get_musicValue"));
     }
 
+    // The time bar's fill in what show printed.
+    static float Fill(string show) =>
+        float.Parse(Regex.Match(show, @"TimeBar: fill ([\d.]+)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+
     [Fact]
     public void J13_TitleData()
     {
         var h = new HostRun();
         TitleData(h, "{\"gamesWithoutAd\":1,\"initialPeriod\":3}", "{\"version\":2}");
         var o = h.Run(Start(false) + "call MainMenuPanelUI StartGame\nwait 1.5\nshow\ncall GameManager GameOver\n" + Again);
-        float fill = float.Parse(Regex.Match(Part(o, "show"), @"TimeBar: fill ([\d.]+)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
-        Assert.InRange(fill, 0.8f, 0.9f);
+        Assert.InRange(Fill(Part(o, "show")), 0.8f, 0.9f);
         Assert.Contains("VelbetixAdsShown", Part(o, "call GameManager GameOver"));
         Assert.Contains("[Ads] Interstitial shown", Part(o, "call GameManager GameOver", 2));
         var stat = JsonNode.Parse(File.ReadAllText(h.Server))["Accounts"][0]["Statistics"][0];
@@ -245,8 +248,7 @@ public class ServicesTests
         Seed(h, s => s["Title"]["TitleData"] = new JsonObject());
         var o = h.Run(Start(false) + "call MainMenuPanelUI StartGame\nwait 1.5\nshow");
         Assert.Contains("No keys", o);
-        float fill = float.Parse(Regex.Match(Part(o, "show"), @"TimeBar: fill ([\d.]+)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
-        Assert.InRange(fill, 0.8f, 0.9f);
+        Assert.InRange(Fill(Part(o, "show")), 0.8f, 0.9f);
     }
 
     [Fact]
