@@ -51,47 +51,47 @@ public class NumberFormat {
                                 } else if (number / 1e36 >= 1) {
 
                                     //U
-                                    if (number / 1e36 < 10) { return (System.Math.Round(number / 9.999999616903162e+35 * 100f) / 100f).ToString() + " U"; } else { return (System.Math.Round(number / 9.999999616903162e+35 * 10f) / 10f).ToString() + " U"; }
+                                    if (number / 1e36 < 10) { return (System.Math.Round(number / 1e36f * 100f) / 100f).ToString() + " U"; } else { return (System.Math.Round(number / 1e36f * 10f) / 10f).ToString() + " U"; }
 
                                 } else if (number / 1e33 >= 1) {
 
                                     //d
-                                    if (number / 1e33 < 10) { return (System.Math.Round(number / 9.999999944957273e+32 * 100f) / 100f).ToString() + " d"; } else { return (System.Math.Round(number / 9.999999944957273e+32 * 10f) / 10f).ToString() + " d"; }
+                                    if (number / 1e33 < 10) { return (System.Math.Round(number / 1e33f * 100f) / 100f).ToString() + " d"; } else { return (System.Math.Round(number / 1e33f * 10f) / 10f).ToString() + " d"; }
 
                                 } else if (number / 1e30 >= 1) {
 
                                     //N
-                                    if (number / 1e30 < 10) { return (System.Math.Round(number / 1.0000000150474662e+30 * 100f) / 100f).ToString() + " N"; } else { return (System.Math.Round(number / 1.0000000150474662e+30 * 10f) / 10f).ToString() + " N"; }
+                                    if (number / 1e30 < 10) { return (System.Math.Round(number / 1e30f * 100f) / 100f).ToString() + " N"; } else { return (System.Math.Round(number / 1e30f * 10f) / 10f).ToString() + " N"; }
 
                                 } else if (number / 1e27 >= 1) {
 
                                     //O
-                                    if (number / 1e27 < 10) { return (System.Math.Round(number / 9.999999884841548e+26 * 100f) / 100f).ToString() + " O"; } else { return (System.Math.Round(number / 9.999999884841548e+26 * 10f) / 10f).ToString() + " O"; }
+                                    if (number / 1e27 < 10) { return (System.Math.Round(number / 1e27f * 100f) / 100f).ToString() + " O"; } else { return (System.Math.Round(number / 1e27f * 10f) / 10f).ToString() + " O"; }
 
                                 } else if (number / 1e24 >= 1) {
 
                                     //S
-                                    if (number / 1e24 < 10) { return (System.Math.Round(number / 1.0000000138484279e+24 * 100f) / 100f).ToString() + " S"; } else { return (System.Math.Round(number / 1.0000000138484279e+24 * 10f) / 10f).ToString() + " S"; }
+                                    if (number / 1e24 < 10) { return (System.Math.Round(number / 1e24f * 100f) / 100f).ToString() + " S"; } else { return (System.Math.Round(number / 1e24f * 10f) / 10f).ToString() + " S"; }
 
                                 } else if (number / 1e21 >= 1) {
 
                                     //s
-                                    if (number / 1e21 < 10) { return (System.Math.Round(number / 1.0000000200408773e+21 * 100f) / 100f).ToString() + " s"; } else { return (System.Math.Round(number / 1.0000000200408773e+21 * 10f) / 10f).ToString() + " s"; }
+                                    if (number / 1e21 < 10) { return (System.Math.Round(number / 1e21f * 100f) / 100f).ToString() + " s"; } else { return (System.Math.Round(number / 1e21f * 10f) / 10f).ToString() + " s"; }
 
                                 } else if (number / 1e18 >= 1) {
 
                                     //Q
-                                    if (number / 1e18 < 10) { return (System.Math.Round(number / 9.999999843067494e+17 * 100f) / 100f).ToString() + " Q"; } else { return (System.Math.Round(number / 9.999999843067494e+17 * 10f) / 10f).ToString() + " Q"; }
+                                    if (number / 1e18 < 10) { return (System.Math.Round(number / 1e18f * 100f) / 100f).ToString() + " Q"; } else { return (System.Math.Round(number / 1e18f * 10f) / 10f).ToString() + " Q"; }
 
                                 } else if (number / 1e15 >= 1) {
 
                                     //q
-                                    if (number / 1e15 < 10) { return (System.Math.Round(number / 9.99999986991104e+14 * 100f) / 100f).ToString() + " q"; } else { return (System.Math.Round(number / 9.99999986991104e+14 * 10f) / 10f).ToString() + " q"; }
+                                    if (number / 1e15 < 10) { return (System.Math.Round(number / 1e15f * 100f) / 100f).ToString() + " q"; } else { return (System.Math.Round(number / 1e15f * 10f) / 10f).ToString() + " q"; }
 
                                 } else if (number / 1e12 >= 1) {
 
                                     //T
-                                    if (number / 1e12 < 10) { return (System.Math.Round(number / 9.99999995904e+11 * 100f) / 100f).ToString() + " T"; } else { return (System.Math.Round(number / 9.99999995904e+11 * 10f) / 10f).ToString() + " T"; }
+                                    if (number / 1e12 < 10) { return (System.Math.Round(number / 1e12f * 100f) / 100f).ToString() + " T"; } else { return (System.Math.Round(number / 1e12f * 10f) / 10f).ToString() + " T"; }
 
                                 } else if (number / 1000000000 >= 1) {
 
