@@ -54,7 +54,7 @@ public class FoodManager : SingletonScriptableObject<FoodManager>
             return food1;
         }
 
-        food1 = System.Array.Find(powerUps, f => f.foodType.Equals((Food.FoodType)type));
+        food1 = System.Array.Find(powerUps, f => f.foodType.Equals(type));
         return food1;
     }
 

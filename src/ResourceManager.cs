@@ -294,7 +294,7 @@ public class ResourceManager : SingletonScriptableObject<ResourceManager>
                 menu = null;
             }
 
-            menu = Instantiate(loadMenu, game, false) as GameObject;
+            menu = Instantiate(loadMenu, game, false);
 
             var canvas = menu.GetComponentInChildren<Canvas>();
             canvas.worldCamera = Camera.main;

@@ -348,8 +348,8 @@ public class VelbetixServerGUI : MonoBehaviour
 				if (GUILayout.Button ("Add", GUILayout.Width (40f))) 
 				{
 					if (!statistics.Exists( 
-						(System.Predicate<string>)(x => 
-					    string.Equals(x, statName, System.StringComparison.Ordinal))))
+						x => 
+					    string.Equals(x, statName, System.StringComparison.Ordinal)))
 					{
 						statistics.Add (statName);
 					}
