@@ -178,12 +178,9 @@ public class IAPManager : SingletonScriptableObject<IAPManager>, IStoreListener
 
     public void Initialize()
     {
-        StandardPurchasingModule module;
-        ConfigurationBuilder builder;
+        StandardPurchasingModule module = StandardPurchasingModule.Instance();
 
-        module = StandardPurchasingModule.Instance();
-
-        builder = ConfigurationBuilder.Instance(module);
+        ConfigurationBuilder builder = ConfigurationBuilder.Instance(module);
 
         CheckStoreSelected(module);
 
@@ -212,13 +209,8 @@ public class IAPManager : SingletonScriptableObject<IAPManager>, IStoreListener
             }
         }
 
-        Action initialize = () =>
-        {
-            UnityPurchasing.Initialize(this, builder);
-            Debug.Log("IAP Initializing");
-        };
-
-        initialize();
+        UnityPurchasing.Initialize(this, builder);
+        Debug.Log("IAP Initializing");
     }
 
     public string GetProductPrice(string productId)

@@ -1,7 +1,4 @@
-#region
-
 using GoogleMobileAds.Android.Mediation.UnityAds;
-#endregion
 
 namespace GoogleMobileAds.Mediation
 {
