@@ -342,7 +342,7 @@ public class ShopManager : SingletonScriptableObject<ShopManager>
             return;
         }
         bool coins = false;
-        bool static_ = false;
+        bool durableItem = false;
         removeAds = false;
         PlayerPrefs.SetInt("AYQOW23341", 0);
         foreach (ItemInstance item in items)
@@ -363,7 +363,7 @@ public class ShopManager : SingletonScriptableObject<ShopManager>
                                     removeAds = true;
                                     PlayerPrefs.SetInt("AYQOW23341", 1);
                                     SingletonScriptableObject<GoogleAdsManager>.Instance.HideBanner();
-                                    static_ = true;
+                                    durableItem = true;
                                     coins = true;
                                     break;
                                 default:
@@ -394,7 +394,7 @@ public class ShopManager : SingletonScriptableObject<ShopManager>
         {
             onItemBuyed();
         }
-        if(static_ && onDurableItemBuyed != null)
+        if(durableItem && onDurableItemBuyed != null)
         {
             onDurableItemBuyed();
         }
